@@ -52,11 +52,7 @@ namespace KNmAucauBD
             catch (TimeoutException tex)
             {
                 InicializaServer();
-                object ret = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (ret == null)
-                    return DBNull.Value;
-                else
-                    return ret;
+                throw new COMException(tex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -275,13 +271,13 @@ namespace KNmAucauBD
             {
                 p_data_out = 0;
                 p_txtError = cex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException tex)
             {
                 p_data_out = 0;
                 p_txtError = tex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -480,15 +476,7 @@ namespace KNmAucauBD
             catch (TimeoutException tex)
             {
                 InicializaServer();
-
-                object[] sIN = (object[])pDataIN;
-
-                object[] sOUT;
-                int result = com.EjecutarSQL(sIN, out sOUT, out pStError);
-
-                pDataOUT = sOUT;
-
-                return result;
+                throw new COMException(tex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {

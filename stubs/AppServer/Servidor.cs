@@ -20,7 +20,7 @@ namespace AppServer
         {
             usuarios = pUsuarios;
             ServiceHost sh = new ServiceHost(typeof(Servidor));
-            sh.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.None), "net.tcp://" + host + ":" + port + "/IAppServerService");
+            sh.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + host + ":" + port + "/IAppServerService");
             sh.Open();
             return sh;
         }

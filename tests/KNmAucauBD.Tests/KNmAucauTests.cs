@@ -44,6 +44,8 @@ namespace KNmAucauBD.Tests
             string error;
             Assert.Equal(1, com.ProgramLogin(new object[] { "ana", "mala" }, out datos, out error));
             Assert.Equal("Usuario o clave no válidos", error);
+            Reiniciar("ana:secreto");
+            Assert.Equal(1, com.ProgramLogin(new object[] { "ana", "secreto" }, out datos, out error));
         }
         [Fact]
         public void GuardaYLeeRegistros()
@@ -56,6 +58,9 @@ namespace KNmAucauBD.Tests
             Assert.Equal(new byte[] { 1, 2 }, com.AS_GetRecords("Cargos", 1, out registros, 0, "", ref parametros, ref owner));
             Assert.Equal(1, registros);
             Assert.Equal("", parametros);
+            Reiniciar("ana:secreto");
+            Assert.Throws<COMException>(() => com.AS_ApplyUpdates("Cargos", new byte[] { 4 }, 0, out errores, ref owner));
+            Assert.Equal(new byte[] { 1, 2, 3 }, com.AS_GetRecords("Cargos", -1, out registros, 0, "", ref parametros, ref owner));
         }
         [Fact]
         public void CorrigeEntradasDBNullYNulas()
@@ -132,6 +137,9 @@ namespace KNmAucauBD.Tests
             Assert.Equal(0, com.EjecutarSQL(new object[] { "select 1" }, out salida, out error));
             Assert.Equal(new object[] { "select 1" }, salida);
             Assert.Equal("", error);
+            Reiniciar("ana:secreto");
+            Assert.Throws<COMException>(() => com.EjecutarSQL(new object[] { "insert" }, out salida, out error));
+            Assert.Equal(0, com.EjecutarSQL(new object[] { "select 1" }, out salida, out error));
         }
         [Fact]
         public void FallaDelServidorEsErrorCOM()
@@ -144,10 +152,11 @@ namespace KNmAucauBD.Tests
         [Fact]
         public void SesionPerdidaEntraDeNuevoYRepite()
         {
+            int errores, registros;
+            com.AS_ApplyUpdates("Turnos", new byte[] { 4 }, 0, out errores, ref owner);
             Reiniciar("ana:secreto");
-            object salida;
-            string error;
-            Assert.Equal(0, com.EjecutarSQL(new object[] { "select 1" }, out salida, out error));
+            object parametros = "", salida;
+            Assert.Equal(new byte[] { 4 }, com.AS_GetRecords("Turnos", -1, out registros, 0, "", ref parametros, ref owner));
             com.Generic(new object[0], out salida);
             Assert.Equal(new object[] { "ana", null }, salida);
         }

@@ -6,7 +6,7 @@ namespace KactusDiscovery
         public T Channel { get; private set; }
         public ServiceWrapper(string valueA, string valueB)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), "net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
             Channel = factory.CreateChannel();
         }
     }
