@@ -10,7 +10,7 @@ namespace KNmAucauBD
     [ProgId("KNmAucauBD.KNmAucau")]
     public class KNmAucau : IKNmAucau, IAppServer, IDisposable
     {
-        KNmAucauBD.ServiceReference.IAppServerService com = null;
+        KNmAucauBD.ServiceReference.IKNmAucauWCF com = null;
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         private object g_data_in = null;
         private object g_data_out = null;
@@ -248,7 +248,7 @@ namespace KNmAucauBD
             g_valueA = valueA;
             g_valueB = valueB;
 
-            com = new KactusDiscovery.ServiceWrapper<KNmAucauBD.ServiceReference.IAppServerService>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<KNmAucauBD.ServiceReference.IKNmAucauWCF>(valueA, valueB).Channel;
         }
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {

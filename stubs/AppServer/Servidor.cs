@@ -9,7 +9,7 @@ using System.Threading;
 namespace AppServer
 {
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.PerSession, IncludeExceptionDetailInFaults = true)]
-    public class Servidor : IAppServerService
+    public class Servidor : IKNmAucauWCF
     {
         static Dictionary<string, List<byte[]>> proveedores = new Dictionary<string, List<byte[]>>();
         static string[] usuarios;
@@ -20,14 +20,14 @@ namespace AppServer
         {
             usuarios = pUsuarios;
             ServiceHost sh = new ServiceHost(typeof(Servidor));
-            sh.AddServiceEndpoint(typeof(IAppServerService), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + host + ":" + port + "/IAppServerService");
+            sh.AddServiceEndpoint(typeof(IKNmAucauWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + host + ":" + port + "/IKNmAucauWCF");
             sh.Open();
             return sh;
         }
         static void Main(string[] args)
         {
             Abrir(args[0], args[1], args.Skip(2).ToArray());
-            Console.WriteLine("Servidor de aplicaciones en net.tcp://" + args[0] + ":" + args[1] + "/IAppServerService");
+            Console.WriteLine("Servidor de aplicaciones en net.tcp://" + args[0] + ":" + args[1] + "/IKNmAucauWCF");
             Thread.Sleep(Timeout.Infinite);
         }
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)

@@ -4,7 +4,7 @@ namespace KNmAucauBD.ServiceReference
 {
     [System.CodeDom.Compiler.GeneratedCode("System.ServiceModel", "4.0.0.0")]
     [ServiceContract(Namespace = "http://kactus", ConfigurationName = "ServiceReference.IKNmAucauWCF", SessionMode = SessionMode.Required)]
-    public interface IAppServerService
+    public interface IKNmAucauWCF
     {
         [OperationContract(Action = "http://kactus/IKNmAucauWCF/AS_ApplyUpdates", ReplyAction = "http://kactus/IKNmAucauWCF/AS_ApplyUpdatesResponse")]
         [ServiceKnownType(typeof(object[]))]
