@@ -6,7 +6,7 @@ namespace KNmAucauBD
     [Guid("11097847-FB62-4E8B-B20A-8BDE13549428")]
     public interface IKNmAucau
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

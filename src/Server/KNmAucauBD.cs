@@ -15,11 +15,11 @@ namespace KNmAucauBD
         private object g_data_in = null;
         private object g_data_out = null;
         private string g_Txterror = null;
-        private string g_valueA = null;
-        private string g_valueB = null;
+        private string g_host = null;
+        private string g_port = null;
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
@@ -243,12 +243,12 @@ namespace KNmAucauBD
         //-------------------------   INTERFAZ IKNmAucau   ---------------------------//
         //-----------------------------------------------------------------------------//
         public KNmAucau() { }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
 
-            com = new KactusDiscovery.ServiceWrapper<KNmAucauBD.ServiceReference.IKNmAucauWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<KNmAucauBD.ServiceReference.IKNmAucauWCF>(host, port).Channel;
         }
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {

@@ -4,9 +4,9 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport), "net.tcp://" + host + ":" + port + "/" + typeof(T).Name);
             Channel = factory.CreateChannel();
         }
     }
