@@ -80,7 +80,7 @@ namespace KNmAucauBD
             {
                 object ret = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref sParams, ref OwnerData);
 
-                Params = (object)"";
+                Params = "";
                 return ret;
             }
             catch (FaultException fx)
@@ -91,14 +91,14 @@ namespace KNmAucauBD
             {
                 InicializaServer();
                 object ret = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref sParams, ref OwnerData);
-                Params = (object)"";
+                Params = "";
                 return ret;
             }
             catch (TimeoutException tex)
             {
                 InicializaServer();
                 object ret = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref sParams, ref OwnerData);
-                Params = (object)"";
+                Params = "";
                 return ret;
             }
             catch (Exception ex)
@@ -258,7 +258,7 @@ namespace KNmAucauBD
 
                 object[] sIn = (object[])p_data_in;
                 object[] sOut;
-                int result = com.ProgramLogin((object[])sIn, out sOut, out p_txtError);
+                int result = com.ProgramLogin(sIn, out sOut, out p_txtError);
                 p_data_out = sOut;
 
                 return result;
@@ -372,7 +372,7 @@ namespace KNmAucauBD
             {
                 object[] sIn = (object[])pArrPrograma;
                 object[] sOut;
-                com.BuscarPathProgramaArreglo((object[])sIn, pStParams, pStTipUsua, pStCodUsua, out sOut);
+                com.BuscarPathProgramaArreglo(sIn, pStParams, pStTipUsua, pStCodUsua, out sOut);
                 pDataOUT = sOut;
             }
             catch (FaultException fx)
@@ -398,9 +398,7 @@ namespace KNmAucauBD
             {
                 object[] sIn = (object[])pDataIN;
 
-                int valor = com.GenerarRMT(sIn);
-
-                return valor;
+                return com.GenerarRMT(sIn);
             }
             catch (FaultException fx)
             {
